@@ -24,13 +24,14 @@ namespace Kids.Entities.Example
                 Console.WriteLine("usage: Example NAME [NAME...]");
                 return;
             }
+            var serializer = new JavaScriptSerializer();
             Kid first = null;
             foreach (var name in args)
             {
                 var kid = new Kid();
                 kid.SetValueForField("Name", name);
                 Console.WriteLine("{0} IsNew={1} Name={2} {3}", kid.EID, kid.IsNew,
-                    kid.GetValueOfField("Name"), new JavaScriptSerializer().Serialize(kid));
+                    kid.GetValueOfField("Name"), serializer.Serialize(kid));
                 if (first == null)
                     first = kid;
             }
