@@ -30,7 +30,7 @@ namespace Kids.Entities.Tests
 
     public class EntityTests
     {
-        #region [ Jobs ]
+        #region [ Basic use ]
 
         [Fact]
         public void NewRecordGetsGeneratedEID()
@@ -121,7 +121,7 @@ namespace Kids.Entities.Tests
 
         #endregion
 
-        #region [ Rules ]
+        #region [ Edge cases ]
 
         [Fact]
         public void NullEIDEqualsOnlyItself()
