@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using System.Reflection;
 using System.Web.Script.Serialization;
 
 namespace Kids.Entities
@@ -133,10 +132,9 @@ namespace Kids.Entities
         /// <param name="valueOfField">值</param>
         public void SetValueForField(string field, object valueOfField)
         {
-            PropertyInfo pifo = TT.GetProperty(field);
             // The value must already match the property type; no conversion is done, and a
             // property without a setter throws.
-            pifo.SetValue(this, valueOfField, null);
+            TT.GetProperty(field).SetValue(this, valueOfField, null);
         }
 
         #endregion
